@@ -52,20 +52,27 @@ namespace ace_starter
 				return;
 			}
 
-			if ( e.Cancelled )
+			if ( e.Cancelled || e.Error != null )
 			{
 				if ( e.Error != null )
 				{
 					Console.WriteLine( "エラー:{0}", e.Error.Message );
 				}
 
-				Console.WriteLine( "キャンセルされました。" );
+				Console.WriteLine( e.Cancelled ? "キャンセルされました。" : "ダウンロードに失敗しました。" );
 				Util.fileDelete( ".\\ace_updater" );
 				m_downloadNow = false;
 				progressBar.Visibility = Visibility.Hidden;
 				m_window.setAllButtonEnableState( true );
 				m_button.Content = "アップデート";
-				MessageBox.Show( "アップデートはキャンセルされました。", "！(´・ω・｀)", MessageBoxButton.OK, MessageBoxImage.Asterisk );
+				if ( e.Cancelled )
+				{
+					MessageBox.Show( "アップデートはキャンセルされました。", "！(´・ω・｀)", MessageBoxButton.OK, MessageBoxImage.Asterisk );
+				}
+				else
+				{
+					MessageBox.Show( "ファイルの取得に失敗しました。\n" + e.Error.Message, "!(´・ω・｀)", MessageBoxButton.OK, MessageBoxImage.Hand );
+				}
 				return;
 			}
 

@@ -15,8 +15,8 @@ namespace ace_starter
 	internal class Util
 	{
 		// サーバーの ace フォルダへのパス
-		public static string	cServerFilePath		= "http://downloads.example/download/ace/moti_ace_";
-		public static string	cServerFileVersion	= "http://downloads.example/download/ace/version";
+		public static string	cServerFilePath		= "https://downloads.example/download/ace/moti_ace_";
+		public static string	cServerFileVersion	= "https://downloads.example/download/ace/version";
 
 		// 既存のファイルのリスト
 		public static string[]	cFileLists = { ".\\moti_ace\\readme.html", ".\\moti_ace\\Game.rgss3a" };
@@ -93,6 +93,8 @@ namespace ace_starter
 
 			string fullPath = new Uri( filePath, UriKind.Relative ).ToString();
 
+			// 前の呼び出しで登録したハンドラが残らないよう、新しいクライアントを使う
+			cDownloadClient = new WebClient();
 			cDownloadClient.DownloadFileCompleted += new System.ComponentModel.AsyncCompletedEventHandler( complete.Invoke );
 			cDownloadClient.DownloadProgressChanged += new DownloadProgressChangedEventHandler( progress.Invoke );
 
